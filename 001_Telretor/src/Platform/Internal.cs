@@ -1,0 +1,6 @@
+namespace Telretor.Platform
+{
+	public class Internal
+	{
+	}
+}
