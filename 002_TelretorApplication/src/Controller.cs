@@ -254,12 +254,12 @@ namespace Telretor.Application {
 			Sequence(
 				Delay(1),
 				Finish(()=>{
-					Platform.Share.Picture(destination, "OMG! I scored "+this.counter.values.score.best+" points in #FallingBallz! Try to beat my score!\n"+Settings.GetStoreLink());
+					Platform.Share.Picture(destination, "OMG! I scored "+this.counter.values.score.best+" points in #FallingBallz! Try to beat my score!\n"+Telretor.Settings.GetStoreLink());
 				})
 			);
 		}
 		public virtual Bounds GetCameraBounds () {
-			float ratio = (float)Screen.width/(float)Screen.height;
+			float ratio = (float)UnityEngine.Screen.width/(float)UnityEngine.Screen.height;
 			float height = cameras.main.GetComponent<Camera>().orthographicSize * 2;
 
 			Bounds bounds = new Bounds(new Vector3(0, 0, 0), new Vector3(height * ratio, height, 0));

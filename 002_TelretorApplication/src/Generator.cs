@@ -2,7 +2,6 @@ namespace Telretor.Application
 {
     using UnityEngine;
     using System;
-    using Save = Telretor.Save;
 
     using DG.Tweening;
     using Telretor.Application.Entities;

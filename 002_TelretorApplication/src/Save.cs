@@ -170,7 +170,7 @@ namespace Telretor.Application
 				parameters.bonusCounter = 6;
 				parameters.coinsCounter = 0;
 				parameters.BBC = 0;
-				parameters.R = Firebase.Parameters.Value("generator_reduce");
+				parameters.R = Telretor.Platform.Firebase.Parameters.Value("generator_reduce");
 				parameters.VR = 0;
 			}
 		}

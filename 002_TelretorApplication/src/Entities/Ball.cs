@@ -38,7 +38,7 @@ namespace Telretor.Application.Entities {
 
 			SetPosition(controller.startPositionX, controller.startPositionY);
 			SetSimulate(true);
-			SetParent();
+			SetParent(null);
 
 			switch(Controller.Store.GetReferenceByState(Telretor.Application.UI.Store.Reference.State.SELECTED).Index){
 				case 1001:

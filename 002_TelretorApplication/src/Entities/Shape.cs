@@ -44,7 +44,7 @@ namespace Telretor.Application.Entities
         
         protected virtual void OnCreateText()
         {
-            this.text = this.controller.elements.text.Create();
+            this.text = (Text)this.controller.elements.text.Create();
             this.text.SetParent(this.controller.environment);
             this.text.SetColor(0, 0, 0, 1);
             this.text.SetScale(1f);

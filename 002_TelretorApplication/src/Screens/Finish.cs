@@ -40,7 +40,7 @@ namespace Telretor.Application.Screens
 				
 					Controller.Pinball.Index = 1;
 
-					if(controller.reset && Ad.Available(Ad.Type.WATCHING_ON_CONTINUE))
+					if(controller.reset && Ad.Available(Ad.Type.INCENTIVIZED))
 					{
 						variants[0].Destroy(true);
 						variants[1].Destroy(true);
@@ -97,7 +97,7 @@ namespace Telretor.Application.Screens
 				element.Destroy(true);
 			}
 
-			Ad.Hide(Ad.Type.BANNER_PROMO);
+			Ad.Hide(Ad.Type.SQUARE);
 		}
 		
 		public virtual void OnPlay()
@@ -147,7 +147,7 @@ namespace Telretor.Application.Screens
 		{
 			StopTweens();
 			
-			Ad.Show(Ad.Type.WATCHING_ON_CONTINUE, state => 
+			Ad.Show(Ad.Type.INCENTIVIZED, state => 
 			{
 				if(state == true)
 				{

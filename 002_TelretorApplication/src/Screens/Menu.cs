@@ -46,7 +46,7 @@ namespace Telretor.Application.Screens
 		
 		public virtual void OnMediations()
 		{
-			Ad.Show(Ad.Type.MENU_MORE_GAMES, null);
+			Ad.Show(Ad.Type.MEDIATIONS, null);
 		}
 		
 		public virtual void OnShare()

@@ -135,7 +135,7 @@ namespace Telretor.Application.Screens
 		
 		public virtual void OnVideo()
 		{
-			Ad.Show(Ad.Type.WATCHING_ON_CONTINUE, state => 
+			Ad.Show(Ad.Type.INCENTIVIZED, state => 
 			{
 				if(state == true)
 				{

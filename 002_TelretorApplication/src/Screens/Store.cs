@@ -158,7 +158,7 @@ namespace Telretor.Application.Screens
 
 		public virtual void OnVideo()
 		{
-			Telretor.Platform.Ad.Show(Telretor.Platform.Ad.Type.REWARDED, delegate(bool state)
+			Telretor.Platform.Ad.Show(Telretor.Platform.Ad.Type.INCENTIVIZED, delegate(bool state)
 			{
 				if(state)
 				{

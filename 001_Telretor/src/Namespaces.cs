@@ -1,0 +1,2 @@
+namespace Telretor.Objects { }
+namespace Telretor.Utilities { }
