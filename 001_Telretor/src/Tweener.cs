@@ -62,17 +62,11 @@ namespace Telretor {
 		}
 		public Step MoveBy(double duration, double x, double y, double z) {
 			Node node = this as Node;
-			return this.Value(duration, () => {
-				float x0 = node.GetPositionX(), y0 = node.GetPositionY(), z0 = node.GetPositionZ();
-				return p => node.SetPosition(x0 + x * p, y0 + y * p, z0 + z * p);
-			});
+			return this.By(duration, d => node.SetPosition(node.GetPositionX() + x * d, node.GetPositionY() + y * d, node.GetPositionZ() + z * d));
 		}
 		public Step RotateBy(double duration, double angle) {
 			Node node = this as Node;
-			return this.Value(duration, () => {
-				float from = node.transform.localEulerAngles.z;
-				return p => node.SetRotation(from + angle * p);
-			});
+			return this.By(duration, d => node.SetRotation(node.transform.localEulerAngles.z + angle * d));
 		}
 		public Step Scale(double duration, double scale) {
 			return this.Scale(duration, scale, scale, scale);
@@ -100,11 +94,11 @@ namespace Telretor {
 					(float)(from.b + (b - from.b) * p), (float)(from.a + (a - from.a) * p)));
 			});
 		}
-		// Random offsets around the start, shrinking to none; vibrato turns a second.
+		// Random offsets, shrinking to none at the end; vibrato turns a second.
 		public Step Shake(double duration, int vibrato, double strength, double randomness, bool snapping) {
 			Node node = this as Node;
 			return this.Value(duration, () => {
-				Vector2 from = node.GetPosition();
+				double x0 = 0, y0 = 0;
 				int count = System.Math.Max(2, (int)(vibrato * duration));
 				double[] x = new double[count + 1], y = new double[count + 1];
 				double angle = random.NextDouble() * 360;
@@ -123,7 +117,9 @@ namespace Telretor {
 						dx = System.Math.Round(dx);
 						dy = System.Math.Round(dy);
 					}
-					node.SetPosition(from.x + dx, from.y + dy);
+					node.SetPosition(node.GetPositionX() + dx - x0, node.GetPositionY() + dy - y0);
+					x0 = dx;
+					y0 = dy;
 				};
 			});
 		}
@@ -159,6 +155,16 @@ namespace Telretor {
 				return 0f;
 			}, p => set(p), 1, (float)duration);
 			return new Step(s => s.Append(tween), tween);
+		}
+		// A relative step: apply(d) adds the share d of the change, so that steps running side by side on one node add up.
+		Step By(double duration, Action<float> apply) {
+			return this.Value(duration, () => {
+				float done = 0;
+				return p => {
+					apply(p - done);
+					done = p;
+				};
+			});
 		}
 		UnityEngine.Color Tint() {
 			if (GetComponent<SpriteRenderer>() != null) return GetComponent<SpriteRenderer>().color;

@@ -18,14 +18,9 @@ namespace Telretor.Platform
 
 		public static void UpdateLeaderboard(int index, int score)
 		{
-			string[] leaderboards = Telretor.Settings.services.leaderboards;
-
-			if (leaderboards != null && index < leaderboards.Length)
+			Social.ReportScore(score, Telretor.Settings.services.leaderboards[index], delegate(bool success)
 			{
-				Social.ReportScore(score, leaderboards[index], delegate(bool success)
-				{
-				});
-			}
+			});
 		}
 	}
 }
