@@ -54,7 +54,7 @@ namespace Example {
 				c.control.OnPointerUp();
 				break;
 				case "press":
-				if (words[1] == "store") {
+				if (words[1] == "store" && n > 0) {
 					((Telretor.Application.UI.Store.Element)Created(c.screens.store.elements)[n - 1]).OnAction();
 				} else if (words[1] == "app") {
 					typeof(Telretor.Entities.Button).GetMethod("OnPointerClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c.screens.finish.applications[n - 1], null);
@@ -99,7 +99,7 @@ namespace Example {
 				}
 			}
 			if (printed > Host.Records.Count) printed = 0;
-			string records = string.Join("; ", Host.Records.Skip(printed));
+			string records = string.Join("; ", Host.Records.Skip(printed)).Replace("\n", "\\n");
 			printed = Host.Records.Count;
 			return c.state + " | screens: " + string.Join(" ", screens)
 				+ " | score " + Read(c.counter.texts.score) + " best " + Read(c.counter.texts.best)
