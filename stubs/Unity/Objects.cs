@@ -339,7 +339,7 @@ namespace UnityEngine {
 				bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
 				foreach (FieldInfo field in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
 					if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || !Kept(field.FieldType)) continue;
-					if (engine || field.IsPublic || field.IsDefined(typeof(SerializeField), false)) {
+					if (engine || field.IsPublic) {
 						field.SetValue(to, Value(field.GetValue(from), map, depth));
 					}
 				}

@@ -146,8 +146,4 @@ namespace UnityEngine {
 	public class RangeAttribute : Attribute {
 		public RangeAttribute(float min, float max) { }
 	}
-
-	// Private fields marked so are copied by Instantiate, as Unity serializes them.
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
 }
