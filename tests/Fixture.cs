@@ -26,6 +26,8 @@ namespace Tests {
 		public Fixture Start() {
 			Host.Reset();
 			UnityEngine.Application.persistentDataPath = this.folder;
+			Telretor.Platform.Ad.actions = new Telretor.Platform.Ad.Actions();
+			Telretor.Platform.Ad.counters = new Telretor.Platform.Ad.Counters();
 			typeof(Telretor.Platform.Ketchapp).GetField("promotion", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 			this.scene = Scene.Build();
 			this.controller = this.scene.controller;
