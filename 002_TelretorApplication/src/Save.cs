@@ -90,13 +90,13 @@ namespace Telretor.Application
 				
 				//Parameter values
 				PlayerPrefs.SetInt("save.parameters.position", (int) controller.environment.GetPositionY());
-				PlayerPrefs.SetInt("save.parameters.squaresCounter", parameters.squaresCounter);
-				PlayerPrefs.SetInt("save.parameters.trianglesCounter", parameters.trianglesCounter);
-				PlayerPrefs.SetInt("save.parameters.bonusCounter", parameters.bonusCounter);
-				PlayerPrefs.SetInt("save.parameters.coinsCounter", parameters.coinsCounter);
-				PlayerPrefs.SetInt("save.parameters.BBC", parameters.BBC);
-				PlayerPrefs.SetInt("save.parameters.R", parameters.R);
-				PlayerPrefs.SetInt("save.parameters.VR", parameters.VR);
+				PlayerPrefs.SetInt("save.parameters.squaresCounter", controller.generator.squaresCounter);
+				PlayerPrefs.SetInt("save.parameters.trianglesCounter", controller.generator.trianglesCounter);
+				PlayerPrefs.SetInt("save.parameters.bonusCounter", controller.generator.bonusCounter);
+				PlayerPrefs.SetInt("save.parameters.coinsCounter", controller.generator.coinsCounter);
+				PlayerPrefs.SetInt("save.parameters.BBC", controller.generator.BBC);
+				PlayerPrefs.SetInt("save.parameters.R", controller.generator.R);
+				PlayerPrefs.SetInt("save.parameters.VR", controller.generator.VR);
 								
 				//Remove save elements
 				foreach(Save.Element element in elements)
