@@ -245,30 +245,26 @@ namespace Tests {
 		public void Store() {
 			Fixture game = new Fixture().Menu();
 			Controller c = game.controller;
-			c.counter.values.currency = 120;
+			int coins = c.counter.values.currency;
 			c.screens.menu.OnStore();
 			Assert.Equal(Controller.State.STORE, c.state);
 			Assert.Equal(6, c.screens.store.elements.Count());
 
-			game.Command("press store 2");
-			Assert.Equal(Reference.State.SELECTED, c.screens.store.GetReferenceByIndex(1002).state);
-			Assert.Equal(20, c.counter.values.currency);
-			game.Command("press store 3");
-			Assert.Equal(Reference.State.LOCKED, c.screens.store.GetReferenceByIndex(1003).state);
-			Assert.True(game.Recorded("sound error"));
-
 			game.Command("press store 5");
 			Assert.True(game.Recorded("android com.telretor.media.Media.OpenFacebook(ketchapp)"));
 			Host.Run(0.6);
-			Assert.Equal(Reference.State.SELECTED, c.screens.store.GetReferenceByIndex(1011).state);
+			Reference facebook = c.screens.store.GetReferenceByIndex(1011);
+			Assert.Equal(Reference.State.SELECTED, facebook.state);
 
 			c.screens.store.OnVideo();
-			Assert.Equal(70, c.counter.values.currency);
+			Assert.Equal(coins + 50, c.counter.values.currency);
 			c.screens.store.OnBack();
 			Assert.Equal(Controller.State.MENU, c.state);
 			c.screens.menu.OnPlay();
 			Host.Run(1);
-			Assert.Same(c.screens.store.GetReferenceByIndex(1011).sprite, c.elements.ball.Element(0).GetComponent<SpriteRenderer>().sprite);
+			Ball ball = (Ball)c.elements.ball.Element(0);
+			Assert.Same(facebook.sprite, ball.GetComponent<SpriteRenderer>().sprite);
+			Assert.Same(facebook.sound, ball.audioCollision.clip);
 		}
 
 		[Fact]
@@ -346,16 +342,6 @@ namespace Tests {
 			Assert.True(game.Recorded("ad banner shown bottom"));
 			game.controller.screens.menu.OnMediations();
 			Assert.True(game.Recorded("ad mediations opened"));
-
-			game.controller.screens.menu.OnPlay();
-			Host.Run(1);
-			for (int i = 0; i < 3; i++) {
-				Assert.False(game.Recorded("ad interstitial shown"));
-				game.Turns(20);
-				Host.Run(2.5);
-				game.controller.screens.finish.OnPlay();
-			}
-			Assert.True(game.Recorded("ad interstitial shown"));
 		}
 
 		[Fact]

@@ -257,14 +257,6 @@ namespace Tests {
 			Assert.Equal(Reference.State.SELECTED, bought.state);
 			Assert.Equal(200, c.counter.values.currency);
 			Assert.True(game.Recorded("sound error"));
-
-			c.screens.store.OnBack();
-			Host.Run(1);
-			c.screens.menu.OnPlay();
-			Host.Run(1);
-			Ball ball = (Ball)Program.Created(c.elements.ball).Single();
-			Assert.Same(bought.sprite, ball.GetComponent<SpriteRenderer>().sprite);
-			Assert.Same(bought.sound, ball.audioCollision.clip);
 		}
 
 		// A start with the given day stored and the reward last taken that many days ago.
