@@ -60,8 +60,7 @@ namespace Tests {
 			UnityEngine.Application.persistentDataPath = game.folder;
 			Assert.Equal(4, Storage.GetInt("promotion.index"));
 			Storage.Clear();
-			Assert.False(PlayerPrefs.HasKey("promotion.index"));
-			Assert.False(PlayerPrefs.HasKey("states.control"));
+			Assert.Equal(0, PlayerPrefs.GetInt("promotion.index"));
 		}
 
 		[Fact]

@@ -139,10 +139,6 @@ namespace UnityEngine {
 		[NonSerialized] internal Transform up;
 		[NonSerialized] internal List<Transform> children = new List<Transform>();
 
-		public Transform parent {
-			get { return up; }
-			set { SetParent(value); }
-		}
 		// The parents' positions added; their rotation and scale are left out.
 		public Vector3 position {
 			get { return up == null ? localPosition : up.position + localPosition; }
@@ -195,7 +191,6 @@ namespace UnityEngine {
 		public static void Frame(float dt) {
 			float scaled = dt * Time.timeScale;
 			now += scaled;
-			Time.time = (float)now;
 			Time.deltaTime = scaled;
 			Starts();
 			while (Time.fixedDeltaTime > 0 && fixedNow + Time.fixedDeltaTime <= now + 1e-6) {
@@ -226,7 +221,7 @@ namespace UnityEngine {
 			now = fixedNow = 0;
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.02f;
-			Time.deltaTime = Time.time = 0;
+			Time.deltaTime = 0;
 			Physics2D.gravity = new Vector2(0, -9.81f);
 			Input.Reset();
 			PlayerPrefs.Forget();

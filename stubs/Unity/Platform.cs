@@ -23,7 +23,6 @@ namespace UnityEngine {
 		public static float fixedDeltaTime = 0.02f;
 
 		public static float deltaTime { get; internal set; }
-		public static float time { get; internal set; }
 	}
 
 	public static class Input {
@@ -100,9 +99,6 @@ namespace UnityEngine {
 		}
 		public static void SetInt(string key, int value) {
 			Values[key] = value;
-		}
-		public static bool HasKey(string key) {
-			return Values.ContainsKey(key);
 		}
 		public static void DeleteAll() {
 			Values.Clear();
