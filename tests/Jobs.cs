@@ -181,7 +181,9 @@ namespace Tests {
 			game.Turns(20);
 			Host.Run(2.5);
 			Assert.True(finish.componentContinue.states.create);
-			Host.Run(5.5);
+			Host.Run(2);
+			Assert.InRange(finish.componentContinueProgress.GetComponent<UnityEngine.UI.Image>().fillAmount, 0.3f, 0.7f);
+			Host.Run(3.5);
 			Assert.False(finish.componentContinue.states.create);
 			Assert.True(finish.componentButtons.states.create);
 		}
