@@ -86,12 +86,13 @@ namespace Tests {
 			Assert.Equal("1", game.Text(c.counter.texts.score));
 			Assert.Equal(1, c.counter.values.score.best);
 
-			Shape square = (Shape)Program.Created(c.elements.square)[0];
-			game.Command("hit square 1");
+			Shape square = (Shape)c.elements.square.Create();
+			game.Command("hit square " + (Program.Created(c.elements.square).IndexOf(square) + 1));
 			Assert.Equal(1, square.value);
 
 			int coins = c.counter.values.currency;
-			game.Command("hit coin 1");
+			Shape coin = (Shape)c.elements.coin.Create();
+			game.Command("hit coin " + (Program.Created(c.elements.coin).IndexOf(coin) + 1));
 			Assert.Equal(coins + 1, c.counter.values.currency);
 
 			c.elements.bonusBall.Create();
@@ -181,9 +182,11 @@ namespace Tests {
 			game.Turns(20);
 			Host.Run(2.5);
 			Assert.True(finish.componentContinue.states.create);
-			Host.Run(2);
-			Assert.InRange(finish.componentContinueProgress.GetComponent<UnityEngine.UI.Image>().fillAmount, 0.3f, 0.7f);
-			Host.Run(3.5);
+			UnityEngine.UI.Image bar = finish.componentContinueProgress.GetComponent<UnityEngine.UI.Image>();
+			float fill = bar.fillAmount;
+			Host.Run(1);
+			Assert.Equal(0.2, fill - bar.fillAmount, 0.02);
+			Host.Run(4);
 			Assert.False(finish.componentContinue.states.create);
 			Assert.True(finish.componentButtons.states.create);
 		}
