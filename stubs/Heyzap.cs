@@ -16,7 +16,6 @@ namespace Heyzap {
 			HZIncentivizedAd.ad.available = false;
 			HZVideoAd.ad.available = false;
 			HZIncentivizedAd.complete = true;
-			HZBannerAd.shown = false;
 		}
 		public static void ShowMediationTestSuite() {
 			Host.Record("ad mediations opened");
@@ -105,15 +104,12 @@ namespace Heyzap {
 	public static class HZBannerAd {
 
 		static AdDisplayListener listener;
-		public static bool shown;
 
 		public static void ShowWithOptions(HZBannerShowOptions options) {
-			shown = true;
 			Host.Record("ad banner shown " + options.Position);
 			if (listener != null) listener("loaded", "default");
 		}
 		public static void Hide() {
-			shown = false;
 			Host.Record("ad banner hidden");
 		}
 		public static void SetDisplayListener(AdDisplayListener listener) {
