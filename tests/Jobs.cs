@@ -63,6 +63,8 @@ namespace Tests {
 			c.counter.values.balls = 3;
 			game.Shoot();
 			Assert.True(ball.GetVelocityY() < 0);
+			ball.SetVelocityX(120);
+			Assert.Equal(120, ball.GetVelocityX());
 			Assert.Equal("2", game.Text(c.counter.texts.balls));
 			Host.Run(0.15);
 			Assert.Equal(2, c.elements.ball.Count());

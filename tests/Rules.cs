@@ -159,6 +159,17 @@ namespace Tests {
 			Ad.OnFinish(state => shown.Add(state));
 			Assert.Equal(new[] { false, false, true, false }, shown);
 			Assert.Equal(1, Ad.counters.interstitial);
+
+			// none loaded when the count comes round: the next finish with one loaded shows it
+			Telretor.Settings.ad.interstitial.fetch = Ad.FetchSettings.NONE;
+			Ad.Show(Ad.Type.INTERSTITIAL);
+			Ad.OnFinish();
+			Ad.OnFinish();
+			Assert.Equal(3, Ad.counters.interstitial);
+			Ad.Fetch(Ad.Type.INTERSTITIAL);
+			Ad.OnFinish();
+			Assert.Equal(3, Host.Records.Count(line => line == "ad interstitial shown"));
+			Assert.Equal(0, Ad.counters.interstitial);
 		}
 
 		[Fact]

@@ -287,13 +287,13 @@ namespace Telretor {
 			SetVelocity(new Vector3((float)x, (float)y, 0));
 		}
 		public virtual void SetVelocityX(double x) {
-			GetComponent<Rigidbody>().velocity = new Vector3((float)x, GetVelocity().y, GetVelocity().z);
+			SetVelocity(new Vector3((float)x, GetVelocity().y, GetVelocity().z));
 		}
 		public virtual void SetVelocityY(double y) {
-			GetComponent<Rigidbody>().velocity = new Vector3(GetVelocity().x, (float)y, GetVelocity().z);
+			SetVelocity(new Vector3(GetVelocity().x, (float)y, GetVelocity().z));
 		}
 		public virtual void SetVelocityZ(double z) {
-			GetComponent<Rigidbody>().velocity = new Vector3(GetVelocity().x, GetVelocity().y, (float)z);
+			SetVelocity(new Vector3(GetVelocity().x, GetVelocity().y, (float)z));
 		}
 		public virtual void SetSimulate(bool simulated) {
 			if (GetComponent<Rigidbody2D>()) GetComponent<Rigidbody2D>().simulated = simulated;

@@ -276,7 +276,7 @@ namespace Telretor.Platform
 
 				case Ad.InterstitialDisplaySettings.DYNAMIC:
 
-					if (counters.interstitial == Telretor.Settings.ad.interstitial.frequency)
+					if (counters.interstitial >= Telretor.Settings.ad.interstitial.frequency)
 					{
 						if (Available(Ad.Type.INTERSTITIAL))
 						{
