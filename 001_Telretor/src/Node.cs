@@ -108,7 +108,7 @@ namespace Telretor {
 		}
 		public virtual void SetPosition(Vector3 position) {
 			if (GetComponent<RectTransform>() == null) transform.localPosition = position;
-			else GetComponent<RectTransform>().anchoredPosition = position;
+			else GetComponent<RectTransform>().anchoredPosition3D = position;
 		}
 		public virtual Vector2 GetPosition() {
 			if (GetComponent<RectTransform>() == null) return transform.localPosition;

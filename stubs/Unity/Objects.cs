@@ -163,6 +163,10 @@ namespace UnityEngine {
 			get { return new Vector2(localPosition.x, localPosition.y); }
 			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		}
+		public Vector3 anchoredPosition3D {
+			get { return localPosition; }
+			set { localPosition = value; }
+		}
 		public Rect rect {
 			get { return new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y); }
 		}
