@@ -74,6 +74,9 @@ namespace Heyzap {
 		public static void Fetch() {
 			ad.available = true;
 		}
+		public static bool IsAvailable() {
+			return ad.available;
+		}
 		public static void Show() {
 			ad.Show("show", complete ? "incentivized_result_complete" : "incentivized_result_incomplete", "hide");
 		}

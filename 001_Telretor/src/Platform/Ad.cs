@@ -214,7 +214,7 @@ namespace Telretor.Platform
 
 				case DisplaySettings.DISPLAY:
 
-					if (counters.square == Telretor.Settings.ad.square.frequency - 1)
+					if (counters.square == Math.Max(Telretor.Settings.ad.square.frequency - 1, 1))
 					{
 						Fetch(Ad.Type.SQUARE);
 					}
@@ -489,7 +489,6 @@ namespace Telretor.Platform
 					{
 						if (state.Equals("show"))
 						{
-							OnInterstitialSuccess();
 							OnPause();
 						}
 
@@ -1112,7 +1111,7 @@ namespace Telretor.Platform
 					{
 						case Telretor.Settings.Vendor.HEYZAP:
 
-							return true;
+							return Heyzap.HZIncentivizedAd.IsAvailable();
 					}
 
 					break;

@@ -19,7 +19,7 @@ namespace Telretor.Platform
 			{
 				FirebaseRemoteConfig.FetchAsync(TimeSpan.Zero).ContinueWith(delegate(Task state)
 				{
-					if (state.IsCompleted)
+					if (state.Status == TaskStatus.RanToCompletion)
 					{
 						FirebaseRemoteConfig.ActivateFetched();
 					}
