@@ -250,6 +250,7 @@ namespace Telretor.Application {
 			string destination = UnityEngine.Application.persistentDataPath + "/share.picture.png";
 
 			File.WriteAllBytes(destination, texture.EncodeToPNG());
+			Destroy(texture);
 
 			Sequence(
 				Delay(1),

@@ -187,7 +187,7 @@ namespace Telretor.Application
                             switch (type)
                             {
                                 case Type.COIN:
-                                    X = (Telretor.Math.Probably(50) ? Telretor.Math.Random((this.controller.GetBoundsMin().x + (this.shapeWidth / 2) + (this.shapeSpaceX / 2)), -100f) : Telretor.Math.Random(100f, (this.controller.GetBoundsMax().x - (this.shapeWidth / 2) + (this.shapeSpaceX / 2))));
+                                    X = (Telretor.Math.Probably(50) ? Telretor.Math.Random((this.controller.GetBoundsMin().x + (this.shapeWidth / 2) + (this.shapeSpaceX / 2)), -100f) : Telretor.Math.Random(100f, (this.controller.GetBoundsMax().x - (this.shapeWidth / 2) - (this.shapeSpaceX / 2))));
                                     break;
                                 default:
                                     X = Telretor.Math.Random((this.controller.GetBoundsMin().x + (this.shapeWidth / 2) + (this.shapeSpaceX / 2)), (this.controller.GetBoundsMax().x - (this.shapeWidth / 2) - (this.shapeSpaceX / 2)));

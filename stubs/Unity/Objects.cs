@@ -20,6 +20,11 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) {
 			return (object)o != null && o.era == Host.era;
 		}
+		// The object reads as false from then on; a texture lets its pixels go.
+		public static void Destroy(Object obj) {
+			obj.era = -1;
+			if (obj is Texture texture) texture.pixels = null;
+		}
 		public static T Instantiate<T>(T original) where T : Object {
 			return Host.Clone(original, null);
 		}

@@ -190,6 +190,7 @@ namespace Telretor.Application.Entities
                     if (element.states.create)
                     {
                         element.StopTween("tween.action");
+                        element.StopTween("tween.action1");
                         if ((element.GetComponent<Shape>() != default(object)))
                         {
                             element.GetComponent<Shape>().UpdateColor();

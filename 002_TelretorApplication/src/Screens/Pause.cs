@@ -29,11 +29,14 @@ namespace Telretor.Application.Screens
 		public Sprite spriteButtonVibrationDisabled;
 		public Sprite spriteButtonSoundEnabled;
 		public Sprite spriteButtonSoundDisabled;
+
+		float timeScale = 1.0F;
 		
 		public override void OnShow()
 		{
 			base.OnShow();	
 						
+			timeScale = Time.timeScale;
 			Time.timeScale = 0.0F;
 			
 			UpdateButtonsStates();
@@ -50,6 +53,7 @@ namespace Telretor.Application.Screens
 		public virtual void onContinue()
 		{
 			controller.screens.pause.Hide();
+			Time.timeScale = timeScale;
 		}
 
 		public virtual void onRestart()
@@ -83,6 +87,7 @@ namespace Telretor.Application.Screens
 			{
 				controller.ChangeState(Controller.State.GAME, 0);
 			});
+			Time.timeScale = timeScale;
 		}
 		
 		public virtual void OnServices()
