@@ -28,7 +28,7 @@ namespace Telretor.Application {
 		[HideInInspector]
 		public State state;
 		[HideInInspector]
-		public State p;
+		public State previous;
 		[HideInInspector]
 		public bool reset;
 
@@ -187,7 +187,7 @@ namespace Telretor.Application {
 			if(screens.promotion.Available()){
 				ChangeState(State.PROMOTION);
 			}else{
-				switch(p){
+				switch(previous){
 					case State.GAME:
 					Sequence(
 						Delay(2),
@@ -296,11 +296,11 @@ namespace Telretor.Application {
 		}
 		public virtual void ChangeState (State state = State.NONE, int parameter = 0) {
 			if(state == State.NONE){
-				state = p;
+				state = previous;
 			}
 
 			if(this.state != state){
-				p = this.state;
+				previous = this.state;
 				this.state = state;
 
 				switch(this.state){

@@ -34,7 +34,7 @@ namespace Telretor.Application.Screens
 			this.texts.score.SetData(controller.counter.values.score.current);
 			this.texts.best.SetData(controller.counter.values.score.best);
 
-			switch (controller.p)
+			switch (controller.previous)
 			{
 				case Controller.State.GAME:
 				
