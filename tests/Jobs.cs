@@ -354,7 +354,7 @@ namespace Tests {
 		[Fact]
 		public void RemoteSettingsAndEvents() {
 			Fixture game = new Fixture().Play();
-			Assert.Equal(100, game.controller.save.parameters.R);
+			Assert.Equal(100, game.controller.save.parameters.reduceCounter);
 			Assert.Equal(9, Telretor.Platform.Firebase.Parameters.Value("generator_balls"));
 			Assert.True(game.Recorded("analytics open_screen_menu"));
 			Assert.True(game.Recorded("analytics open_screen_game"));

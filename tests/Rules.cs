@@ -223,13 +223,13 @@ namespace Tests {
 				Assert.Equal(((Shape)circles[i]).value, PlayerPrefs.GetInt(key + "value"));
 			}
 			Assert.NotEqual(1, PlayerPrefs.GetInt("save.circle." + (circles.Count + 1)));
-			int[] counters = { c.generator.squaresCounter, c.generator.trianglesCounter, c.generator.bonusCounter, c.generator.coinsCounter, c.generator.BBC, c.generator.R, c.generator.VR };
+			int[] counters = { c.generator.squaresCounter, c.generator.trianglesCounter, c.generator.bonusCounter, c.generator.coinsCounter, c.generator.bonusBallsCounter, c.generator.reduceCounter, c.generator.reduceValue };
 
 			game.Start();
 			Save.Parameters saved = game.controller.save.parameters;
 			Assert.True(saved.state);
 			Assert.Equal(index, saved.index);
-			Assert.Equal(counters, new int[] { saved.squaresCounter, saved.trianglesCounter, saved.bonusCounter, saved.coinsCounter, saved.BBC, saved.R, saved.VR });
+			Assert.Equal(counters, new int[] { saved.squaresCounter, saved.trianglesCounter, saved.bonusCounter, saved.coinsCounter, saved.bonusBallsCounter, saved.reduceCounter, saved.reduceValue });
 			Assert.Equal(2, game.controller.counter.values.score.current);
 
 			PlayerPrefs.SetInt("save.index", 1);
@@ -238,7 +238,7 @@ namespace Tests {
 			Save.Parameters fresh = game.controller.save.parameters;
 			Assert.False(fresh.state);
 			Assert.Equal(1, fresh.index);
-			Assert.Equal(100, fresh.R);
+			Assert.Equal(100, fresh.reduceCounter);
 			Assert.Equal(0, game.controller.counter.values.score.current);
 		}
 
@@ -310,7 +310,7 @@ namespace Tests {
 			Assert.Equal(3, g.trianglesCounter);
 			Assert.Equal(4, g.bonusCounter);
 			Assert.Equal(9, g.coinsCounter);
-			Assert.Equal(98, g.R);
+			Assert.Equal(98, g.reduceCounter);
 			game.Turns(3);
 			// a triangle on the fifth line
 			Assert.Equal(5, g.Index);
@@ -319,19 +319,19 @@ namespace Tests {
 			game.Turns(1);
 			// the first bonus ball on the sixth line
 			Assert.Equal(6, g.Index);
-			Assert.Equal(1, g.BBC);
+			Assert.Equal(1, g.bonusBallsCounter);
 			Assert.Equal(6, g.bonusCounter);
 
 			game.controller.elements.Reset();
 			g.bonusCounter = 1;
-			g.VR = 2;
-			g.R = 0;
+			g.reduceValue = 2;
+			g.reduceCounter = 0;
 			g.Create();
 			Assert.Equal(1, game.controller.elements.bonusBall.Count());
-			Assert.Equal(2, g.BBC);
+			Assert.Equal(2, g.bonusBallsCounter);
 			Assert.Equal(9 + 2, g.bonusCounter);
-			Assert.Equal(3, g.VR);
-			Assert.Equal(100, g.R);
+			Assert.Equal(3, g.reduceValue);
+			Assert.Equal(100, g.reduceCounter);
 			Assert.Equal(7, g.Index);
 		}
 

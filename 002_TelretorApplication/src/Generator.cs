@@ -39,11 +39,11 @@ namespace Telretor.Application
         
         public int coinsCounter;
         
-        public int BBC;
+        public int bonusBallsCounter;
         
-        public int R;
+        public int reduceCounter;
 
-        public int VR;
+        public int reduceValue;
         
         public Generator()
         {
@@ -69,9 +69,9 @@ namespace Telretor.Application
             this.trianglesCounter = this.controller.save.parameters.trianglesCounter;
             this.bonusCounter = this.controller.save.parameters.bonusCounter;
             this.coinsCounter = this.controller.save.parameters.coinsCounter;
-            this.BBC = this.controller.save.parameters.BBC;
-            this.R = this.controller.save.parameters.R;
-            this.VR = this.controller.save.parameters.VR;
+            this.bonusBallsCounter = this.controller.save.parameters.bonusBallsCounter;
+            this.reduceCounter = this.controller.save.parameters.reduceCounter;
+            this.reduceValue = this.controller.save.parameters.reduceValue;
             this.controller.environment.StopTweens();
             this.controller.environment.SetPosition(0f, this.controller.save.parameters.position);
         }
@@ -116,20 +116,20 @@ namespace Telretor.Application
                     }
                     if ((this.bonusCounter <= 0))
                     {
-                        this.BBC += 1;
-                        if (this.BBC < 2)
+                        this.bonusBallsCounter += 1;
+                        if (this.bonusBallsCounter < 2)
                         {
                             this.bonusCounter = 6;
                         }
                         else
                         {
-                            this.bonusCounter = Telretor.Platform.Firebase.Parameters.Value("generator_balls") + this.VR;
+                            this.bonusCounter = Telretor.Platform.Firebase.Parameters.Value("generator_balls") + this.reduceValue;
                         }
                     }
-                    if ((this.R--) <= 0)
+                    if ((this.reduceCounter--) <= 0)
                     {
-                        this.R = this.controller.save.parameters.R;
-                        ++this.VR;
+                        this.reduceCounter = this.controller.save.parameters.reduceCounter;
+                        ++this.reduceValue;
                     }
                     if ((square > 0))
                     {

@@ -23,9 +23,9 @@ namespace Telretor.Application
 			public int trianglesCounter;
 			public int bonusCounter;
 			public int coinsCounter;
-			public int BBC;
-			public int R;
-			public int VR;
+			public int bonusBallsCounter;
+			public int reduceCounter;
+			public int reduceValue;
 		} 
 
 		public struct Element
@@ -94,9 +94,9 @@ namespace Telretor.Application
 				PlayerPrefs.SetInt("save.parameters.trianglesCounter", controller.generator.trianglesCounter);
 				PlayerPrefs.SetInt("save.parameters.bonusCounter", controller.generator.bonusCounter);
 				PlayerPrefs.SetInt("save.parameters.coinsCounter", controller.generator.coinsCounter);
-				PlayerPrefs.SetInt("save.parameters.BBC", controller.generator.BBC);
-				PlayerPrefs.SetInt("save.parameters.R", controller.generator.R);
-				PlayerPrefs.SetInt("save.parameters.VR", controller.generator.VR);
+				PlayerPrefs.SetInt("save.parameters.BBC", controller.generator.bonusBallsCounter);
+				PlayerPrefs.SetInt("save.parameters.R", controller.generator.reduceCounter);
+				PlayerPrefs.SetInt("save.parameters.VR", controller.generator.reduceValue);
 								
 				//Remove save elements
 				foreach(Save.Element element in elements)
@@ -150,9 +150,9 @@ namespace Telretor.Application
 				parameters.trianglesCounter = PlayerPrefs.GetInt("save.parameters.trianglesCounter");
 				parameters.bonusCounter = PlayerPrefs.GetInt("save.parameters.bonusCounter");
 				parameters.coinsCounter = PlayerPrefs.GetInt("save.parameters.coinsCounter");
-				parameters.BBC = PlayerPrefs.GetInt("save.parameters.BBC");
-				parameters.R = PlayerPrefs.GetInt("save.parameters.R");
-				parameters.VR = PlayerPrefs.GetInt("save.parameters.VR");
+				parameters.bonusBallsCounter = PlayerPrefs.GetInt("save.parameters.BBC");
+				parameters.reduceCounter = PlayerPrefs.GetInt("save.parameters.R");
+				parameters.reduceValue = PlayerPrefs.GetInt("save.parameters.VR");
 				
 				controller.counter.values.balls = PlayerPrefs.GetInt("save.balls");
 				controller.counter.values.score.current = PlayerPrefs.GetInt("save.score");
@@ -169,9 +169,9 @@ namespace Telretor.Application
 				parameters.trianglesCounter = 3;
 				parameters.bonusCounter = 6;
 				parameters.coinsCounter = 0;
-				parameters.BBC = 0;
-				parameters.R = Telretor.Platform.Firebase.Parameters.Value("generator_reduce");
-				parameters.VR = 0;
+				parameters.bonusBallsCounter = 0;
+				parameters.reduceCounter = Telretor.Platform.Firebase.Parameters.Value("generator_reduce");
+				parameters.reduceValue = 0;
 			}
 		}
 		
