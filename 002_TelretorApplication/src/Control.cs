@@ -18,7 +18,7 @@ namespace Telretor.Application {
 		protected Vector2 pointFinish;
 		protected Vector2 pointFinishInput;
 		protected Vector2 controlVectorPoint;
-		protected int tempCount;
+		protected int ballsLeft;
 
 		protected override void OnStart () {
 			base.OnStart();
@@ -132,9 +132,9 @@ namespace Telretor.Application {
 				break;
 				case Controller.State.GAME:
 				controller.elements.ball.Element(0).SetVelocity(controller.ballsStartImpulseX * controlVectorPoint.x * (inverted ? -1 : 1), controller.ballsStartImpulseY * controlVectorPoint.y);
-				tempCount = controller.counter.values.balls;
-				if((--tempCount) > 0){
-					controller.counter.UpdateData(tempCount);
+				ballsLeft = controller.counter.values.balls;
+				if((--ballsLeft) > 0){
+					controller.counter.UpdateData(ballsLeft);
 					controller.Sequence(
 						controller.Delay(0.1),
 						controller.Finish(()=>{
@@ -146,8 +146,8 @@ namespace Telretor.Application {
 							ball.Sequence(
 								ball.Scale(0.3, 1),
 								ball.Finish(()=>{
-									if((--this.tempCount) > 0){
-										controller.counter.UpdateData(tempCount);
+									if((--this.ballsLeft) > 0){
+										controller.counter.UpdateData(ballsLeft);
 									}else{
 										controller.counter.texts.balls.Sequence(controller.counter.texts.balls.Fade(0.2, 0));
 									}

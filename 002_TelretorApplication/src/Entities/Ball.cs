@@ -19,7 +19,7 @@ namespace Telretor.Application.Entities {
 		protected int hits;
 		protected int hitsWithShapes;
 
-		protected float test = 1;
+		protected float velocityScale = 1;
 
 		protected override void OnCreate () {
 			base.OnCreate();
@@ -71,7 +71,7 @@ namespace Telretor.Application.Entities {
 			hits++;
 			hitsWithShapes++;
 
-			test = 1;
+			velocityScale = 1;
 
 			SetGravityScale(1);
 
@@ -85,7 +85,7 @@ namespace Telretor.Application.Entities {
 			hits++;
 			hitsWithShapes++;
 
-			test = 1;
+			velocityScale = 1;
 
 			SetGravityScale(1);
 
@@ -105,7 +105,7 @@ namespace Telretor.Application.Entities {
 			hits++;
 			hitsWithShapes++;
 
-			test = 1;
+			velocityScale = 1;
 
 			SetGravityScale(1);
 
@@ -118,7 +118,7 @@ namespace Telretor.Application.Entities {
 
 			hits++;
 
-			test = 1.5f;
+			velocityScale = 1.5f;
 
 			SetGravityScale(1);
 		}
@@ -182,7 +182,7 @@ namespace Telretor.Application.Entities {
 			switch(controller.state){
 				case Controller.State.GAME:
 				if(GetGravityScale() > 0){
-					SetVelocity(Math.Range(GetVelocityX(), -controller.ballsVelocityMinX * (hits > 0 ? 1 : 10) * test, controller.ballsVelocityMaxX * (hits > 0 ? 1 : 10) * test) , GetVelocityY());
+					SetVelocity(Math.Range(GetVelocityX(), -controller.ballsVelocityMinX * (hits > 0 ? 1 : 10) * velocityScale, controller.ballsVelocityMaxX * (hits > 0 ? 1 : 10) * velocityScale) , GetVelocityY());
 				}
 				break;
 			}
