@@ -17,7 +17,7 @@ namespace Telretor.Application.Entities
         
         protected Text text;
         
-        private bool TEMP;
+        private bool warned;
         
         public Shape()
         {
@@ -30,13 +30,13 @@ namespace Telretor.Application.Entities
             this.color = Telretor.Math.Random(0d, 1d);
             this.SetScale(1f);
             this.SetParent(this.controller.environment);
-            this.TEMP = false;
+            this.warned = false;
         }
         
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            if ((this.text != default(object)))
+            if ((this.text != null))
             {
                 this.text.Destroy();
             }
@@ -54,16 +54,16 @@ namespace Telretor.Application.Entities
         {
             base.OnCollisionEnterWithBall(collision, ball, true);
             Vector2 direction = new Vector2((this.transform.position.x - ball.transform.position.x), (this.transform.position.y - ball.transform.position.y));
-            float value = 30f;
+            float recoil = 30f;
             direction.Normalize();
-            this.Spawn(this.Sequence(this.MoveBy(0.05f, (direction.x * value), (direction.y * value)).SetEase(Ease.InSine), this.MoveBy(0.1f, (direction.x * -value), (direction.y * -value)).SetEase(Ease.InSine)), this.Sequence(this.Scale(0.1f, 1.2f), this.Scale(0.15f, 1f)));
-            if ((this.text != default(object)))
+            this.Spawn(this.Sequence(this.MoveBy(0.05f, (direction.x * recoil), (direction.y * recoil)).SetEase(Ease.InSine), this.MoveBy(0.1f, (direction.x * -recoil), (direction.y * -recoil)).SetEase(Ease.InSine)), this.Sequence(this.Scale(0.1f, 1.2f), this.Scale(0.15f, 1f)));
+            if ((this.text != null))
             {
                 this.text.SetColor(1, 1, 1, 1);
                 this.text.Spawn(this.Sequence(this.Delay(0.1f), this.Finish(() =>
                 {
                     this.text.SetColor(0, 0, 0, 1);
-                })), this.Sequence(this.MoveBy(0.05f, (direction.x * value), (direction.y * value)).SetEase(Ease.InSine), this.MoveBy(0.1f, (direction.x * -value), (direction.y * -value)).SetEase(Ease.InSine)), this.Sequence(this.Scale(0.1f, 1.2f), this.Scale(0.15f, 1f)));
+                })), this.Sequence(this.MoveBy(0.05f, (direction.x * recoil), (direction.y * recoil)).SetEase(Ease.InSine), this.MoveBy(0.1f, (direction.x * -recoil), (direction.y * -recoil)).SetEase(Ease.InSine)), this.Sequence(this.Scale(0.1f, 1.2f), this.Scale(0.15f, 1f)));
             }
             if ((this.value -= 1) == 0)
             {
@@ -109,7 +109,7 @@ namespace Telretor.Application.Entities
                     {
                         element.Destroy();
                     })));
-                    element.SetPosition(((float)(x1)), ((float)(y1)));
+                    element.SetPosition(x1, y1);
                     switch (this.controller.environment.scheme)
                     {
                         case Environment.Scheme.DARK:
@@ -120,23 +120,23 @@ namespace Telretor.Application.Entities
                             break;
                     }
                 }
-				if ((this.text != default(object)))
+				if ((this.text != null))
 				{
-					Node element0 = this.controller.elements.events.Create();
-					element0.SetPosition(this.transform.position.x, this.transform.position.y);
-					element0.SetScale(0f);
-					element0.SetRotation(10f);
-					element0.Spawn(element0.Sequence(element0.Delay(0.1f), element0.MoveBy(0.4f, 0f, 100f)), element0.Sequence(element0.RotateBy(0.2f, -20f), element0.RotateBy(0.2f, 20f), element0.Loops(-1)), element0.Sequence(element0.Scale(0.1f, 1f), element0.Delay(0.2f), element0.Scale(0.1f, 0f), element0.Finish(() =>
+					Node element = this.controller.elements.events.Create();
+					element.SetPosition(this.transform.position.x, this.transform.position.y);
+					element.SetScale(0f);
+					element.SetRotation(10f);
+					element.Spawn(element.Sequence(element.Delay(0.1f), element.MoveBy(0.4f, 0f, 100f)), element.Sequence(element.RotateBy(0.2f, -20f), element.RotateBy(0.2f, 20f), element.Loops(-1)), element.Sequence(element.Scale(0.1f, 1f), element.Delay(0.2f), element.Scale(0.1f, 0f), element.Finish(() =>
 					{
-						element0.Destroy();
+						element.Destroy();
 					})));
 					switch (this.controller.environment.scheme)
 					{
 					    case Environment.Scheme.DARK:
-					    	element0.SetColor(this.controller.scheme.Dark.Colors.TextPlusColor);
+					    	element.SetColor(this.controller.scheme.Dark.Colors.TextPlusColor);
 					    	break;
 					    case Environment.Scheme.BRIGHT:
-					    	element0.SetColor(this.controller.scheme.Bright.Colors.TextPlusColor);
+					    	element.SetColor(this.controller.scheme.Bright.Colors.TextPlusColor);
 					    	break;
 					}
 					this.controller.counter.OnCount(1);
@@ -153,7 +153,7 @@ namespace Telretor.Application.Entities
                 this.UpdateState();
                 if (audio)
                 {
-                    if ((Telretor.Math.Probably(10) && (ball.audioCollision2.clip != default(object))))
+                    if ((Telretor.Math.Probably(10) && (ball.audioCollision2.clip != null)))
                     {
                         Sound.Play(ball.audioCollision2, 1f, Telretor.Math.Random(0.5, 1.5));
                     }
@@ -174,24 +174,24 @@ namespace Telretor.Application.Entities
         protected virtual void Crash()
         {
             this.controller.control.SetInteractions(false);
-            if ((this.GetTween("tween.crash") == default(object)))
+            if ((this.GetTween("tween.crash") == null))
             {
                 this.Sequence(this.Color(0.1f, ((this.GetColor().r + 1) * 0.9f), ((this.GetColor().g + 1) * 0.9f), ((this.GetColor().b + 1) * 0.9f), 1f), this.Color(0.21f, this.GetColor().r, this.GetColor().g, this.GetColor().b, 1f), this.Loops(10), this.Name("tween.crash"));
             }
-            Pool[] elements = new Pool[] {
+            Pool[] pools = new Pool[] {
                     this.controller.elements.triangle,
                     this.controller.elements.square,
                     this.controller.elements.circle,
                     this.controller.elements.bonusBall};
-            foreach (Pool element0 in elements)
+            foreach (Pool pool in pools)
             {
-                foreach (Node element in element0.GetElements())
+                foreach (Node element in pool.GetElements())
                 {
                     if (element.states.create)
                     {
                         element.StopTween("tween.action");
                         element.StopTween("tween.action1");
-                        if ((element.GetComponent<Shape>() != default(object)))
+                        if ((element.GetComponent<Shape>() != null))
                         {
                             element.GetComponent<Shape>().UpdateColor();
                         }
@@ -212,7 +212,7 @@ namespace Telretor.Application.Entities
         
         public virtual void UpdateColor()
         {
-            this.color = (((float)(this.value)) * 0.034f + 0.056f);
+            this.color = (this.value * 0.034f + 0.056f);
             while ((this.color >= 1))
             {
                 this.color -= 1;
@@ -247,7 +247,7 @@ namespace Telretor.Application.Entities
         public virtual void UpdateState()
         {
             this.UpdateColor();
-            if ((this.text != default(object)))
+            if ((this.text != null))
             {
                 this.text.SetData(new int[1] {
                         value});
@@ -257,7 +257,7 @@ namespace Telretor.Application.Entities
         public override void SetPosition(double x, double y)
         {
             base.SetPosition(x, y);
-            if ((this.text != default(object)))
+            if ((this.text != null))
             {
                 this.text.SetPosition(this.GetPositionX(), this.GetPositionY());
             }
@@ -278,12 +278,12 @@ namespace Telretor.Application.Entities
                     {
                         this.controller.ChangeState(Controller.State.FINISH, 0);
                     }
-                    if ((this.TEMP == false))
+                    if ((this.warned == false))
                     {
                         if ((this.transform.position.y > (this.controller.finishPositionY - 200)))
                         {
-                            this.TEMP = true;
-                            if ((this.GetTween("tween.action") == default(object)))
+                            this.warned = true;
+                            if ((this.GetTween("tween.action") == null))
                             {
                                 this.Spawn(this.Sequence(this.Color(0.1f, ((this.GetColor().r + 1) * 0.9f), ((this.GetColor().g + 1) * 0.9f), ((this.GetColor().b + 1) * 0.9f), 1f), this.Color(0.21f, this.GetColor().r, this.GetColor().g, this.GetColor().b, 1f), this.Loops(-1), this.Name("tween.action")), this.Sequence(this.Shake(0.2f, 10, 40f, 100f, true), this.Shake(0.2f, 10, 40f, 100f, true), this.Shake(0.2f, 10, 40f, 100f, true), this.Loops(-1), this.Name("tween.action1")));
                             }
