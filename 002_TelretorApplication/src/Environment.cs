@@ -77,13 +77,13 @@ namespace Telretor.Application
         public virtual Shape Shape(int x, int y)
         {
             Vector2 vector = new Vector2(x, y);
-            Pool[] elements = new Pool[] {
+            Pool[] pools = new Pool[] {
                     this.controller.elements.triangle,
                     this.controller.elements.square,
                     this.controller.elements.circle};
-            foreach (Pool element0 in elements)
+            foreach (Pool pool in pools)
             {
-                foreach (Shape element in element0.GetElements())
+                foreach (Shape element in pool.GetElements())
                 {
                     if ((element.states.create && (element.Index == vector)))
                     {
@@ -123,33 +123,33 @@ namespace Telretor.Application
                             element.SetColor(this.controller.scheme.Dark.Colors.BallColor);
                         }
                     }
-                    foreach (Node element0 in this.controller.elements.ball.GetElements())
+                    foreach (Node element in this.controller.elements.ball.GetElements())
                     {
-                        element0.GetComponent<TrailRenderer>().material.color = this.controller.scheme.Dark.Colors.BallTrailColor;
+                        element.GetComponent<TrailRenderer>().material.color = this.controller.scheme.Dark.Colors.BallTrailColor;
                     }
-                    foreach (Node element1 in this.controller.elements.coin.GetElements())
+                    foreach (Node element in this.controller.elements.coin.GetElements())
                     {
-                        element1.GetComponent<TrailRenderer>().material.color = this.controller.scheme.Dark.Colors.BallTrailColor;
+                        element.GetComponent<TrailRenderer>().material.color = this.controller.scheme.Dark.Colors.BallTrailColor;
                     }
-                    foreach (Node element2 in this.controller.elements.bonusBall.GetElements())
+                    foreach (Node element in this.controller.elements.bonusBall.GetElements())
                     {
-                        element2.SetColor(this.controller.scheme.Dark.Colors.BonusBallColor);
+                        element.SetColor(this.controller.scheme.Dark.Colors.BonusBallColor);
                     }
-                    foreach (Node element3 in this.controller.elements.shapeDestroyDecoration1.GetElements())
+                    foreach (Node element in this.controller.elements.shapeDestroyDecoration1.GetElements())
                     {
-                        element3.SetColor(this.controller.scheme.Dark.Colors.ShapesDestroyDecorationColor);
+                        element.SetColor(this.controller.scheme.Dark.Colors.ShapesDestroyDecorationColor);
                     }
-                    foreach (Node element4 in this.controller.elements.shapeDestroyDecoration2.GetElements())
+                    foreach (Node element in this.controller.elements.shapeDestroyDecoration2.GetElements())
                     {
-                        element4.SetColor(this.controller.scheme.Dark.Colors.ShapesDestroyDecorationColor);
+                        element.SetColor(this.controller.scheme.Dark.Colors.ShapesDestroyDecorationColor);
                     }
-                    foreach (Node element5 in this.controller.elements.control.GetElements())
+                    foreach (Node element in this.controller.elements.control.GetElements())
                     {
-                        element5.SetColor(this.controller.scheme.Dark.Colors.ControlColor);
+                        element.SetColor(this.controller.scheme.Dark.Colors.ControlColor);
                     }
-                    foreach (Node element6 in this.controller.elements.events.GetElements())
+                    foreach (Node element in this.controller.elements.events.GetElements())
                     {
-                        element6.SetColor(this.controller.scheme.Dark.Colors.TextPlusColor);
+                        element.SetColor(this.controller.scheme.Dark.Colors.TextPlusColor);
                     }
                     this.controller.elements.controls.decoration.SetColor(this.controller.scheme.Dark.Colors.ControlColor);
                     break;
@@ -162,48 +162,48 @@ namespace Telretor.Application
                             element.SetColor(this.controller.scheme.Bright.Colors.BallColor);
                         }
                     }
-                    foreach (Node element0 in this.controller.elements.ball.GetElements())
+                    foreach (Node element in this.controller.elements.ball.GetElements())
                     {
-                        element0.GetComponent<TrailRenderer>().material.color = this.controller.scheme.Bright.Colors.BallTrailColor;
+                        element.GetComponent<TrailRenderer>().material.color = this.controller.scheme.Bright.Colors.BallTrailColor;
                     }
-                    foreach (Node element1 in this.controller.elements.coin.GetElements())
+                    foreach (Node element in this.controller.elements.coin.GetElements())
                     {
-                        element1.GetComponent<TrailRenderer>().material.color = this.controller.scheme.Bright.Colors.BallTrailColor;
+                        element.GetComponent<TrailRenderer>().material.color = this.controller.scheme.Bright.Colors.BallTrailColor;
                     }
-                    foreach (Node element2 in this.controller.elements.bonusBall.GetElements())
+                    foreach (Node element in this.controller.elements.bonusBall.GetElements())
                     {
-                        element2.SetColor(this.controller.scheme.Bright.Colors.BonusBallColor);
+                        element.SetColor(this.controller.scheme.Bright.Colors.BonusBallColor);
                     }
-                    foreach (Node element3 in this.controller.elements.shapeDestroyDecoration1.GetElements())
+                    foreach (Node element in this.controller.elements.shapeDestroyDecoration1.GetElements())
                     {
-                        element3.SetColor(this.controller.scheme.Bright.Colors.ShapesDestroyDecorationColor);
+                        element.SetColor(this.controller.scheme.Bright.Colors.ShapesDestroyDecorationColor);
                     }
-                    foreach (Node element4 in this.controller.elements.shapeDestroyDecoration2.GetElements())
+                    foreach (Node element in this.controller.elements.shapeDestroyDecoration2.GetElements())
                     {
-                        element4.SetColor(this.controller.scheme.Bright.Colors.ShapesDestroyDecorationColor);
+                        element.SetColor(this.controller.scheme.Bright.Colors.ShapesDestroyDecorationColor);
                     }
-                    foreach (Node element5 in this.controller.elements.control.GetElements())
+                    foreach (Node element in this.controller.elements.control.GetElements())
                     {
-                        element5.SetColor(this.controller.scheme.Bright.Colors.ControlColor);
+                        element.SetColor(this.controller.scheme.Bright.Colors.ControlColor);
                     }
-                    foreach (Node element6 in this.controller.elements.events.GetElements())
+                    foreach (Node element in this.controller.elements.events.GetElements())
                     {
-                        element6.SetColor(this.controller.scheme.Bright.Colors.TextPlusColor);
+                        element.SetColor(this.controller.scheme.Bright.Colors.TextPlusColor);
                     }
                     this.controller.elements.controls.decoration.SetColor(this.controller.scheme.Bright.Colors.ControlColor);
                     break;
             }
-            foreach (Shape element7 in this.controller.elements.circle.GetElements())
+            foreach (Shape element in this.controller.elements.circle.GetElements())
             {
-                element7.UpdateColor();
+                element.UpdateColor();
             }
-            foreach (Shape element8 in this.controller.elements.square.GetElements())
+            foreach (Shape element in this.controller.elements.square.GetElements())
             {
-                element8.UpdateColor();
+                element.UpdateColor();
             }
-            foreach (Shape element9 in this.controller.elements.triangle.GetElements())
+            foreach (Shape element in this.controller.elements.triangle.GetElements())
             {
-                element9.UpdateColor();
+                element.UpdateColor();
             }
             this.controller.screens.menu.OnSchemeChanged();
             this.controller.screens.game.OnSchemeChanged();

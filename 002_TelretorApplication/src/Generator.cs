@@ -159,19 +159,19 @@ namespace Telretor.Application
                     {
                         types.Add(Generator.Type.BALL);
                     }
-                    for (int i0 = 0; (i0 < square); i0 += 1)
+                    for (int i = 0; (i < square); i += 1)
                     {
                         types.Add(Generator.Type.SQUARE);
                     }
-                    for (int i1 = 0; (i1 < triangle); i1 += 1)
+                    for (int i = 0; (i < triangle); i += 1)
                     {
                         types.Add(Generator.Type.TRIANGLE);
                     }
-                    for (int i2 = 0; (i2 < coin); i2 += 1)
+                    for (int i = 0; (i < coin); i += 1)
                     {
                         types.Add(Generator.Type.COIN);
                     }
-                    for (int i3 = 0; (i3 < value); i3 += 1)
+                    for (int i = 0; (i < value); i += 1)
                     {
                         types.Add(Generator.Type.CIRCLE);
                     }
@@ -194,9 +194,9 @@ namespace Telretor.Application
                                     break;
                             }
                             positioned = true;
-                            foreach (Pool element0 in this.controller.elements.GetShapes())
+                            foreach (Pool pool in this.controller.elements.GetShapes())
                             {
-                                foreach (Node element in element0.GetElements())
+                                foreach (Node element in pool.GetElements())
                                 {
                                     if (element.states.create)
                                     {
