@@ -97,23 +97,23 @@ namespace Telretor.Application.Screens
 						switch(element.reference.state)
 						{
 							case Reference.State.SELECTED:
-								float h = -element.GetPositionY() - 150f;
-								double p = Math.Range(h, 0, background.GetHeight() - (controller.GetHeight() - 400f));
+								float offset = -element.GetPositionY() - 150f;
+								double position = Math.Range(offset, 0, background.GetHeight() - (controller.GetHeight() - 400f));
 
-								int s = p > background.GetPositionY() ? 1 : -1;
+								int direction = position > background.GetPositionY() ? 1 : -1;
 								
-								bool m = Math.Abs(background.GetPositionY() - (p)) >= 500;
+								bool far = Math.Abs(background.GetPositionY() - (position)) >= 500;
 
 								scroll.movementType = ScrollRect.MovementType.Clamped;
 								scroll.enabled = false;
 
-								if(m)
+								if(far)
 								{
 									background.Sequence
 									(
 
-										background.Move(1f, 0, (float)(p + (200 * s))).SetEase(DG.Tweening.Ease.InOutSine),
-										background.Move(0.3f, 0, (float)p).SetEase(DG.Tweening.Ease.InSine),
+										background.Move(1f, 0, (float)(position + (200 * direction))).SetEase(DG.Tweening.Ease.InOutSine),
+										background.Move(0.3f, 0, (float)position).SetEase(DG.Tweening.Ease.InSine),
 										background.Finish(delegate()
 										{
 											scroll.movementType = ScrollRect.MovementType.Elastic;
@@ -127,7 +127,7 @@ namespace Telretor.Application.Screens
 									background.Sequence
 									(
 
-										background.Move(0.5f, 0, (float)p),
+										background.Move(0.5f, 0, (float)position),
 										background.Finish(delegate()
 										{
 											scroll.movementType = ScrollRect.MovementType.Elastic;
