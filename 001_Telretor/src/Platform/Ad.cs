@@ -472,7 +472,7 @@ namespace Telretor.Platform
 
 					Heyzap.HeyzapAds.Start(Telretor.Settings.GetHeyzapID(), 1);
 
-					Heyzap.HZBannerAd.SetDisplayListener(delegate(string state, string ta)
+					Heyzap.HZBannerAd.SetDisplayListener(delegate(string state, string tag)
 					{
 						if (state.Equals("loaded"))
 						{
@@ -485,7 +485,7 @@ namespace Telretor.Platform
 						}
 					});
 
-					Heyzap.HZInterstitialAd.SetDisplayListener(delegate(string state, string ta)
+					Heyzap.HZInterstitialAd.SetDisplayListener(delegate(string state, string tag)
 					{
 						if (state.Equals("show"))
 						{
