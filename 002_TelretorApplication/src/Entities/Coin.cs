@@ -177,7 +177,7 @@ namespace Telretor.Application.Entities
                             float positionY = this.transform.position.y;
 
                             float radius = GetWidthScaled();
-                            float radiusOffset = (float) Math.Random(0.35d, 0.4d);
+                            float radiusOffset = Math.Random(0.35d, 0.4d);
 
                             double pointX = positionX + radius * Math.Cos(angle) * radiusOffset;
                             double pointY = positionY + radius * Math.Sin(angle) * radiusOffset;
@@ -312,7 +312,7 @@ namespace Telretor.Application.Entities
                                 float positionY = this.transform.position.y;
 
                                 float radius = GetWidthScaled();
-                                float radiusOffset = (float) Math.Random(0.35d, 0.4d);
+                                float radiusOffset = Math.Random(0.35d, 0.4d);
 
                                 double pointX = positionX + radius * Math.Cos(angle) * radiusOffset;
                                 double pointY = positionY + radius * Math.Sin(angle) * radiusOffset;

@@ -201,7 +201,7 @@ namespace Telretor.Application.UI.Promotion
 
 										node.StopTweens();
 
-										node.SetRotation((float) Math.Random(0, 360));
+										node.SetRotation(Math.Random(0, 360));
 										node.SetScale(0);
 										node.SetBodyType(RigidbodyType2D.Dynamic);
 										node.SetPosition(Math.Random(controller.GetBoundsMin().x, controller.GetBoundsMax().x), Math.Random(754f, controller.GetBoundsMax().y));
@@ -228,7 +228,7 @@ namespace Telretor.Application.UI.Promotion
 
 										node.StopTweens();
 
-										node.SetRotation((float) Math.Random(0, 360));
+										node.SetRotation(Math.Random(0, 360));
 										node.SetScale(0);
 										node.SetPosition(Math.Random(controller.GetBoundsMin().x, controller.GetBoundsMax().x), Math.Random(754f, controller.GetBoundsMax().y));
 										node.SetVelocity(Math.Random(-1f, 1f) * Math.Random(100f, 1000f), Math.Random(-1f, 1f) * Math.Random(0f, 100f));
